@@ -72,9 +72,9 @@ public class reborn_con : MonoBehaviour {
 	
 	//时刻 值跟现在状态，即根据现有状态决定下一步
 	public virtual void  Update (){
-		// ready_to_born gates one coroutine at a time, giving one spawn per 1.7 seconds; the test
-		// is >= 0, so a spawn also runs when need_reborn is zero.
-		if(need_reborn >= 0 && ready_to_born == true)//如果还有预定数量哦
+		// ready_to_born gates one coroutine at a time, giving one spawn per 1.7 seconds while
+		// need_reborn is above zero.
+		if(need_reborn > 0 && ready_to_born == true)//如果还有预定数量哦
 		{
 			StartCoroutine(reborn());				//生成一个
 			ready_to_born = false;
