@@ -177,7 +177,7 @@ public class reborn_con : MonoBehaviour {
 	}
 	
 	//每一秒检测一次
-	public virtual void Main (){
+	public virtual void Awake (){
 		// Recounts tanks once a second, starting at once.
 		InvokeRepeating("find_all_tank", 0, 1);
 	}

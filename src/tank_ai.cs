@@ -350,7 +350,7 @@ public class tank_ai : MonoBehaviour {
 	}
 	
 	//schedule tasks：--when this script become attached and active
-	public virtual void Main (){
+	public virtual void Awake (){
 		InvokeRepeating("ai", Random.value, ai_time);
 		// Random start offsets keep tanks from acting in step; Random.Range with ints gives -1, 0
 		// or 1, adding to the fire period.

@@ -101,6 +101,8 @@ public class jobs {
 		float start = Vector3.Distance(shell.transform.position, ai.transform.position);
 		Engine.Run(0.1f);
 		Assert.True(Vector3.Distance(shell.transform.position, ai.transform.position) > start + 2);
+		Engine.Run(4.1f);
+		Assert.True(ai.tank_fire_smork.particleEmitter.particleCount > 1);	//fires again by itself
 	}
 
 	[Fact]

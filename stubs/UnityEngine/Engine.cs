@@ -78,7 +78,7 @@ namespace UnityEngine {
 			foreach(var c in go.components.ToArray()) if(c is MonoBehaviour b) wake(b);
 		}
 		internal static void wake (MonoBehaviour b){
-			if(!b.awoken){ b.awoken = true; send(b, "Awake"); send(b, "Main"); }
+			if(!b.awoken){ b.awoken = true; send(b, "Awake"); }
 			send(b, "OnEnable");
 		}
 

@@ -59,7 +59,7 @@ namespace UnityEngine {
 			return null;
 		}
 
-		//an object that turns active during play gets Awake and Main the first time, OnEnable every time
+		//an object that turns active during play gets Awake the first time, OnEnable every time
 		public bool active {
 			get { return own; }
 			set { bool was = own; own = value; if(value && !was && Engine.playing) Engine.wake(this); }
