@@ -61,7 +61,7 @@ public class ai_hp : MonoBehaviour {
 			reborn_con.score += tank_score;	//记录分数
 			
 			//TANK死亡后按几率随机生成一样道具
-			if(Random.value >= gailv)
+			if(Random.value < gailv)
 			{
 				int j;
 				j = 2;

@@ -268,7 +268,7 @@ public class jobs {
 			Engine.Run(0.04f);
 			Assert.False(root);
 			Assert.Equal(c.after, player_hp.player_hp_static);
-			items += c.gailv == 0 ? 1 : 0;
+			items += c.gailv > 0 ? 1 : 0;
 			GameObject[] dropped = GameObject.FindGameObjectsWithTag("item");
 			Assert.Equal(items, dropped.Length);
 			Assert.All(dropped, item => Assert.Equal(0, item.transform.position.y));
