@@ -143,23 +143,19 @@ public class tank_ai : MonoBehaviour {
 			move_speed = Mathf.Lerp(move_speed, tank_speed, Time.deltaTime);
 			if(random_zhi > 0.5f)
 			{
-				float tem;
-				Vector3 vec3;
+				Vector3 angles;
 				// Turn rate scales with speed, at 6 degrees per second per unit of speed, so a
 				// stopping tank also stops turning.
-				tem = tank_body.transform.eulerAngles.y + Time.deltaTime * 6 * move_speed;
-				vec3 = tank_body.transform.eulerAngles;
-				vec3.y = tem;
-				tank_body.transform.eulerAngles = vec3;
+				angles = tank_body.transform.eulerAngles;
+				angles.y += Time.deltaTime * 6 * move_speed;
+				tank_body.transform.eulerAngles = angles;
 			}
 			else
 			{
-				float tem2;
-				Vector3 vec32;
-				tem2 = tank_body.transform.eulerAngles.y - Time.deltaTime * 6 * move_speed;
-				vec32 = tank_body.transform.eulerAngles;
-				vec32.y = tem2;
-				tank_body.transform.eulerAngles = vec32;
+				Vector3 angles;
+				angles = tank_body.transform.eulerAngles;
+				angles.y -= Time.deltaTime * 6 * move_speed;
+				tank_body.transform.eulerAngles = angles;
 			}
 			this.tank_move();
 		}
@@ -179,31 +175,29 @@ public class tank_ai : MonoBehaviour {
 			tank_paotai.transform.forward = Vector3.MoveTowards(tank_paotai.transform.forward, to_player_dir, paotai_speed);
 			
 			//炮台保持水平
-			Vector3 vec3;
+			Vector3 level_dir;
 			// The pitch is flattened after aiming so the turret turns only about the vertical
 			// axis.
-			vec3 = tank_paotai.transform.forward;
-			vec3.y = 0;
-			tank_paotai.transform.forward = vec3;
+			level_dir = tank_paotai.transform.forward;
+			level_dir.y = 0;
+			tank_paotai.transform.forward = level_dir;
 			
 			//炮身后座复位
 			if(paotai_body.transform.localPosition.z < 0)
 			{//炮身后退时逐渐复位
-				float tem;
-				Vector3 vec31;
+				Vector3 barrel_pos;
 				// Recoil sets the barrel to z -0.2; it returns at 2 units per second, so about 0.1
 				// second.
-				tem = paotai_body.transform.localPosition.z + Time.deltaTime * 2;
-				vec31 = paotai_body.transform.localPosition;
-				vec31.z = tem;
-				paotai_body.transform.localPosition = vec31;
+				barrel_pos = paotai_body.transform.localPosition;
+				barrel_pos.z += Time.deltaTime * 2;
+				paotai_body.transform.localPosition = barrel_pos;
 			}
 			else
 			{//否则取最大值
-				Vector3 vec32;
-				vec32 = paotai_body.transform.localPosition;
-				vec32.z = 0;
-				paotai_body.transform.localPosition = vec32;
+				Vector3 barrel_pos;
+				barrel_pos = paotai_body.transform.localPosition;
+				barrel_pos.z = 0;
+				paotai_body.transform.localPosition = barrel_pos;
 			}
 		}
 		
@@ -213,10 +207,10 @@ public class tank_ai : MonoBehaviour {
 			(tank_body.transform.eulerAngles.z > 80 && tank_body.transform.eulerAngles.z < 180) ||
 			(tank_body.transform.eulerAngles.z > 180 && tank_body.transform.eulerAngles.z < 280))//在TANK绕车体向量旋转超过某个角度时
 		{
-			Vector3 vec3;
-			vec3 = tank_body.transform.forward;
-			vec3.y = 0;
-			tank_body.transform.forward = vec3;
+			Vector3 level_dir;
+			level_dir = tank_body.transform.forward;
+			level_dir.y = 0;
+			tank_body.transform.forward = level_dir;
 		}
 		
 		if(this.weapon == 1 || this.weapon == 2)//根据子弹发射频率的变化来控制
@@ -251,23 +245,19 @@ public class tank_ai : MonoBehaviour {
 			
 			GameObject fire_paodan;	//实例化出炮弹TANK炮弹
 			fire_paodan = Object.Instantiate(paodan, paodan.transform.position, paodan.transform.rotation) as GameObject;
-			        fire_paodan.transform.parent = null; //与父对象脱离关系
-			        fire_paodan.active = true; //设为可见
-			        // Launch force grows with range, shecheng times 70, so longer-range tanks fire
-			        // faster shells.
-			        fire_paodan.rigidbody.AddRelativeForce(Vector3.forward * shecheng * 70); //增加力，火炮发射后继续前进
-			        if (tank_paotai != null)
-            {
-                //发射时的后座效果
-                float y = -0.2f;
-                Vector3 v = paotai_body.transform.localPosition;
-                v.z = y;
-                paotai_body.transform.localPosition = v;
-            }
-			        if (tank_paotai != null)
-            {
-                tank_paotai.audio.Play(); //播放发射声音效果
-            }
+			fire_paodan.transform.parent = null; //与父对象脱离关系
+			fire_paodan.active = true; //设为可见
+			// Launch force grows with range, shecheng times 70, so longer-range tanks fire
+			// faster shells.
+			fire_paodan.rigidbody.AddRelativeForce(Vector3.forward * shecheng * 70); //增加力，火炮发射后继续前进
+			if (tank_paotai != null)
+			{
+				//发射时的后座效果
+				Vector3 barrel_pos = paotai_body.transform.localPosition;
+				barrel_pos.z = -0.2f;
+				paotai_body.transform.localPosition = barrel_pos;
+				tank_paotai.audio.Play(); //播放发射声音效果
+			}
 		}
 	}
 
@@ -285,11 +275,11 @@ public class tank_ai : MonoBehaviour {
 		{//判断子弹间隔时间
 			GameObject key_zidan;
 			key_zidan = Object.Instantiate(tank_zidan, tank_zidan.transform.position, tank_zidan.transform.rotation) as GameObject;
-        key_zidan.transform.parent = null; //脱离父关系
-        key_zidan.active = true;
-        key_zidan.rigidbody.AddRelativeForce(Vector3.forward * 4000); //力度大小，射速
-		// At most one bullet every 0.4 seconds, about 2.5 a second.
-		zidan_next = 0.4f; //子弹之间的间隔
+			key_zidan.transform.parent = null; //脱离父关系
+			key_zidan.active = true;
+			key_zidan.rigidbody.AddRelativeForce(Vector3.forward * 4000); //力度大小，射速
+			// At most one bullet every 0.4 seconds, about 2.5 a second.
+			zidan_next = 0.4f; //子弹之间的间隔
 		}
 		//机枪间歇时，火焰逐渐缩小，用户体验保持一致，让火焰有一个类似于卡通拆分组合播放的视觉效果
 		if(!jiqiang_fire.renderer.enabled)							//如果没有火焰出现则创建一个，否则使它不断缩小消失
@@ -301,7 +291,7 @@ public class tank_ai : MonoBehaviour {
 				if(jiqiang_fire.transform.localScale.x <= 0)
 					jiqiang_fire.transform.localScale = new Vector3(2, 3, 2);
 				else
-					jiqiang_fire.transform.localScale = jiqiang_fire.transform.localScale - new Vector3(1, 1, 1) * Time.deltaTime * 20;//火焰消失,式中20为火焰消失速度
+					jiqiang_fire.transform.localScale = jiqiang_fire.transform.localScale - Vector3.one * Time.deltaTime * 20;//火焰消失,式中20为火焰消失速度
 				
 				jiqiang_fire.transform.Rotate(-jiqiang_fire.transform.up * Time.deltaTime * 30, Space.World);//火焰还会旋转
 			}
@@ -334,10 +324,9 @@ public class tank_ai : MonoBehaviour {
 		tank_bigboom.audio.Play();
 		
 		//将TANK移出场景
-		int y = -100;
-		Vector3 vec3 = this.transform.position;
-		vec3.y = y;
-		this.transform.position = vec3;
+		Vector3 tank_pos = this.transform.position;
+		tank_pos.y = -100;
+		this.transform.position = tank_pos;
 		
 		shadow.SetActiveRecursively(false);	//隐藏阴影
 		
