@@ -63,39 +63,34 @@ public class ai_hp : MonoBehaviour {
 			//TANK死亡后按几率随机生成一样道具
 			if(Random.value < gailv)
 			{
-				int j;
-				j = 2;
+				int item_id;
 				
 				// A fresh Random.value is drawn per check, so ID 1 is about 0.97 times 0.2,
 				// roughly 19%, and ID 2 takes the remaining roughly 78%.
 				if(Random.value >= 0.97f)//约3%几率道具ID为0
 				{
-					j = 0;
+					item_id = 0;
 				}
 				else if(Random.value >= 0.8f)//其余情况中20%几率道具ID为1
 				{
-					j = 1;
+					item_id = 1;
 				}
 				else//否则道具ID为2
 				{
-					j = 2;
+					item_id = 2;
 				}
 				
-				item = Object.Instantiate(item_all[j], transform.position, item_all[j].transform.rotation) as GameObject;
+				item = Object.Instantiate(item_all[item_id], transform.position, item_all[item_id].transform.rotation) as GameObject;
 				
 				//生成的道具Y轴统一为0，Z轴缩放随机变化
-				int co_y;
-				co_y = 0;
-				Vector3 tem_pos;
-				tem_pos = item.transform.position;
-				tem_pos.y = co_y;
-				item.transform.position = tem_pos;
-				float tem;
-				Vector3 tem_scale;
-				tem = item.transform.localScale.z + Random.Range(-0.1f, 0.1f);
-				tem_scale = item.transform.localScale;
-				tem_scale.z = tem;
-				item.transform.localScale = tem_scale;
+				Vector3 item_pos;
+				item_pos = item.transform.position;
+				item_pos.y = 0;
+				item.transform.position = item_pos;
+				Vector3 item_scale;
+				item_scale = item.transform.localScale;
+				item_scale.z += Random.Range(-0.1f, 0.1f);
+				item.transform.localScale = item_scale;
 				item.active = true;
 			}
 			// The parent is destroyed, so this script must sit on a child of the tank root or the

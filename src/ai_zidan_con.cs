@@ -50,12 +50,10 @@ public class ai_zidan_con : MonoBehaviour {
 			if(zidan_smork)
 			{
 				zidan_smork.transform.position = transform.position;
-				int y;
-				y = 0;
-				Vector3 v;
-				v = zidan_smork.transform.position;
-				v.y = y;
-				zidan_smork.transform.position = v;
+				Vector3 smork_pos;
+				smork_pos = zidan_smork.transform.position;
+				smork_pos.y = 0;
+				zidan_smork.transform.position = smork_pos;
 				zidan_smork.SetActiveRecursively(true);
 			}
 			// This destroys the zidan object, which may differ from the one carrying this script.
@@ -67,12 +65,10 @@ public class ai_zidan_con : MonoBehaviour {
 			if(zidan_smork && zidan_spark)
 			{
 				zidan_smork.transform.position = transform.position;
-				int y;
-				y = 0;
-				Vector3 v;
-				v = zidan_smork.transform.position;
-				v.y = y;
-				zidan_smork.transform.position = v;
+				Vector3 smork_pos;
+				smork_pos = zidan_smork.transform.position;
+				smork_pos.y = 0;
+				zidan_smork.transform.position = smork_pos;
 				zidan_smork.SetActiveRecursively(true);
 				
 				zidan_spark.transform.position = transform.position;
