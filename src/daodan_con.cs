@@ -23,7 +23,7 @@ public class daodan_con : MonoBehaviour {
 		if(target)
 		{
 			// Aims one unit above the target's origin.
-			daodan_dir = target.transform.position + new Vector3(0, 1, 0) - transform.position;
+			daodan_dir = target.transform.position + Vector3.up - transform.position;
 			// Turning is limited to 4 units of forward change per second, so fast missiles can
 			// overshoot.
 			transform.forward = Vector3.MoveTowards(transform.forward, daodan_dir, Time.deltaTime * 4);

@@ -45,7 +45,7 @@ public class paodan_con : MonoBehaviour {
 			ai_hp = (ai_hp)other.GetComponent("ai_hp");
 			// Damage is drawn from damage to 1.5 times damage, 40 to 60 or 60 to 90, then cast
 			// down to an integer.
-			ai_hp.tank_hp_last = (int)(ai_hp.tank_hp_last - Random.Range((float)damage, damage + damage * 0.5f)); //伤害随机浮动
+			ai_hp.tank_hp_last = (int)(ai_hp.tank_hp_last - Random.Range(damage, damage + damage * 0.5f)); //伤害随机浮动
 		}
 	}
 }
